@@ -65,6 +65,7 @@ public class AdManager : MonoBehaviour
 
 		bannerId = GoogleMobileAdSettings.Instance.Android_BannersUnitId;
 		interstitialId = GoogleMobileAdSettings.Instance.Android_InterstisialsUnitId;
+		videoId = GameDataBase.GetInstance().admob_Android_Video;
 
 		adcolony_appId = adcolony_Android;
 		adcolony_zoneString = adcolony_zoneString_Android;
@@ -78,6 +79,10 @@ public class AdManager : MonoBehaviour
 		if (setRewardEvent == false)
 		{
 			setRewardEvent = true;
+			RewardBasedVideoAd.Instance.OnAdLoaded += OnAdLoaded;
+			RewardBasedVideoAd.Instance.OnAdFailedToLoad += OnAdFailedToLoad;
+			RewardBasedVideoAd.Instance.OnAdClosed += OnAdClosed;
+			RewardBasedVideoAd.Instance.OnAdRewarded += OnAdRewarded;
 			AdLoad();
 		}
 	}
@@ -536,6 +541,7 @@ public class AdManager : MonoBehaviour
 			Vungle.adPlayableEvent += adPlayableEvent;
 
 			Vungle.onAdFinishedEvent += onAdFinishedEvent;
+			RewardBasedVideoAd.Instance.LoadAd(request, videoId);
 		}
 
 		isLoadedInterstitial = false;

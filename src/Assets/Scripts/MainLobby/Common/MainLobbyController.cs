@@ -85,7 +85,7 @@ public class MainLobbyController : MonoBehaviour
         _instance = this;
         isRewardAdsSuccess = false;
         rewardVideoPrice = 0;
-        freeCoinButton.transform.FindChild("FreeCoinDescLabel").GetComponent<UILabel>().text = string.Format(StringDatabase.GetString("UI_FreeCoinDesc"), FMUtil.FormatComma(GameDataBase.GetInstance().rewardVideoPrice));
+        freeCoinButton.transform.FindChild("FreeCoinDescLabel").GetComponent<UILabel>().text = string.Format(LocalStringDatabase.GetString("UI_FreeCoinDesc"), FMUtil.FormatComma(GameDataBase.GetInstance().rewardVideoPrice));
     }
 
     // Use this for initialization
@@ -295,8 +295,8 @@ public class MainLobbyController : MonoBehaviour
             else
             {
                 SoundManager.Instance.PlaySFX("sys_back_button", 0f, false);
-                PopupDialogController.Create(StringDatabase.GetString("UI_ApplicationQuitTitle")
-                                              , StringDatabase.GetString("UI_ApplicationQuitMsg")
+                PopupDialogController.Create(LocalStringDatabase.GetString("UI_ApplicationQuitTitle")
+                                              , LocalStringDatabase.GetString("UI_ApplicationQuitMsg")
                                               , PopupType.MB_OKCancle
                                               , gameObject
                                               , "OnConfirmApplicationQuit"
@@ -440,6 +440,7 @@ public class MainLobbyController : MonoBehaviour
         }
 
         StageData selectedStageData = new StageData();
+        GameManager.Instance.gamePlayMode = playMode;
         switch (playMode)
         {
             case GamePlayMode.Multi_1:
@@ -591,7 +592,7 @@ public class MainLobbyController : MonoBehaviour
     {
         loadingTopPanel.SetActive(false);
 
-        PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage")
+        PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage")
                                                         , endCloudSaveResultDesc
                                                         , PopupType.MB_OK
                                                         , gameObject
@@ -606,8 +607,8 @@ public class MainLobbyController : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             // 네트워크 끊김 안내 표시
-            PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage")
-                                            , StringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage")
+                                            , LocalStringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
                                             , PopupType.MB_OK, null
                                             , "OnConfirm"
                                             , "OnCancel"
@@ -638,8 +639,8 @@ public class MainLobbyController : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             // 네트워크 끊김 안내 표시
-            PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage")
-                                            , StringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage")
+                                            , LocalStringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
                                             , PopupType.MB_OK, null
                                             , "OnConfirm"
                                             , "OnCancel"
@@ -672,8 +673,8 @@ public class MainLobbyController : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             // 네트워크 끊김 안내 표시
-            PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage")
-                                            , StringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage")
+                                            , LocalStringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
                                             , PopupType.MB_OK, null
                                             , "OnConfirm"
                                             , "OnCancel"
@@ -733,8 +734,8 @@ public class MainLobbyController : MonoBehaviour
 
             if (isRewardAdsSuccess)
             {
-                PopupDialogController.Create(StringDatabase.GetString("UI_AdRewardSuccessTitle")
-                                                , string.Format(StringDatabase.GetString("UI_AdRewardSuccessDesc"), FMUtil.FormatComma(rewardVideoPrice))
+                PopupDialogController.Create(LocalStringDatabase.GetString("UI_AdRewardSuccessTitle")
+                                                , string.Format(LocalStringDatabase.GetString("UI_AdRewardSuccessDesc"), FMUtil.FormatComma(rewardVideoPrice))
                                                 , PopupType.MB_OK
                                                 , null
                                                 , "OnConfirm"
@@ -743,8 +744,8 @@ public class MainLobbyController : MonoBehaviour
             }
             else
             {
-                PopupDialogController.Create(StringDatabase.GetString("UI_VideoAdFailTitle")
-                                                , string.Format(StringDatabase.GetString("UI_VideoAdFailDesc"), FMUtil.FormatComma(rewardVideoPrice))
+                PopupDialogController.Create(LocalStringDatabase.GetString("UI_VideoAdFailTitle")
+                                                , string.Format(LocalStringDatabase.GetString("UI_VideoAdFailDesc"), FMUtil.FormatComma(rewardVideoPrice))
                                                 , PopupType.MB_OK
                                                 , null
                                                 , "OnConfirm"
@@ -763,8 +764,8 @@ public class MainLobbyController : MonoBehaviour
         loadingTopPanel.SetActive(false);
         if (isRewardAdsSuccess)
         {
-            PopupDialogController.Create(StringDatabase.GetString("UI_AdRewardSuccessTitle")
-                                             , string.Format(StringDatabase.GetString("UI_AdRewardSuccessDesc"), FMUtil.FormatComma(rewardVideoPrice))
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_AdRewardSuccessTitle")
+                                             , string.Format(LocalStringDatabase.GetString("UI_AdRewardSuccessDesc"), FMUtil.FormatComma(rewardVideoPrice))
                                              + " \n" + endCloudSaveResultDesc
                                              , PopupType.MB_OK
                                              , null
@@ -774,8 +775,8 @@ public class MainLobbyController : MonoBehaviour
         }
         else
         {
-            PopupDialogController.Create(StringDatabase.GetString("UI_VideoAdFailTitle")
-                                                , string.Format(StringDatabase.GetString("UI_VideoAdFailDesc"), FMUtil.FormatComma(rewardVideoPrice))
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_VideoAdFailTitle")
+                                                , string.Format(LocalStringDatabase.GetString("UI_VideoAdFailDesc"), FMUtil.FormatComma(rewardVideoPrice))
                                                 + " \n" + endCloudSaveResultDesc
                                                 , PopupType.MB_OK
                                                 , null
@@ -791,16 +792,16 @@ public class MainLobbyController : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             // 네트워크 끊김 안내 표시
-            PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage")
-                                            , StringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
+            PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage")
+                                            , LocalStringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork")
                                             , PopupType.MB_OK, null
                                             , "OnConfirm"
                                             , "OnCancel"
                                             , string.Empty);
             return;
         }
-        PopupDialogController.Create(StringDatabase.GetString("UI_CloudGameSaveTitle")
-                                                , StringDatabase.GetString("UI_CloudGameSaveDesc")
+        PopupDialogController.Create(LocalStringDatabase.GetString("UI_CloudGameSaveTitle")
+                                                , LocalStringDatabase.GetString("UI_CloudGameSaveDesc")
                                                 , PopupType.MB_OKCancle
                                                 , gameObject
                                                 , "StartGameCloudSave"

@@ -1,0 +1,5 @@
+public enum InGameFlowState {
+	Ready,
+	FlyBullet,
+	GameOver,
+}

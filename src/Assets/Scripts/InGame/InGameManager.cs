@@ -1,0 +1,70 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections;
+
+public class InGameManager : MonoBehaviour {
+	public GunBaseController mainPlayer;
+	public InGameFlowState gameState = InGameFlowState.Ready;
+	public GameObject stageObject;
+	public Vector3 windDir;
+	public int shotCount;
+	public int hitCount;
+	public int missCount;
+	public int totalScore;
+	public int totalBonus;
+
+	void Awake() {
+		Common.InGmaeManager = this;
+	}
+
+	void Start() {
+		StageData stage = Common.nowStageData;
+		float dist = Random.Range(stage.distStart, stage.distEnd);
+		stageObject = Instantiate(Common.ResourceLoad("Prefabs/Stage/" + stage.stagePrefName), mainPlayer.transform.position + new Vector3(0, 0, dist), Quaternion.identity) as GameObject;
+		windDir = new Vector3(Random.Range(stage.windMin, stage.windMax), 0, 0);
+		Debug.Log("Stage " + stage.stagePrefName + " dist: " + dist + " wind: " + windDir.x);
+	}
+
+	public bool IsPossibleShot() {
+		return gameState == InGameFlowState.Ready && shotCount < Common.nowStageData.limitBullet;
+	}
+
+	public bool IsLastShot() {
+		return shotCount >= Common.nowStageData.limitBullet;
+	}
+
+	public IEnumerator SetGameState(InGameFlowState state) {
+		gameState = state;
+		yield break;
+	}
+
+	public void ReachedBullet(int score, GameObject bullet, int bonus = 0) {
+		if(score < 0) {
+			missCount++;
+			Debug.Log("Miss");
+		} else {
+			hitCount++;
+			totalScore += score;
+			Debug.Log("Hit score: " + score);
+		}
+		if(bonus > 0) {
+			totalBonus += bonus;
+			Debug.Log("Bonus: " + bonus);
+		}
+		StartCoroutine(NextShot());
+	}
+
+	IEnumerator NextShot() {
+		bool last = IsLastShot();
+		gameState = last ? InGameFlowState.GameOver : InGameFlowState.FlyBullet;
+		yield return new WaitForSeconds(2f);
+		mainPlayer.bulletFollowCamera.gameObject.SetActive(false);
+		if(!last) {
+			gameState = InGameFlowState.Ready;
+			yield break;
+		}
+		Debug.Log("Game over score: " + totalScore + " hit: " + hitCount + " miss: " + missCount);
+		GameManager.Instance.showedInterstitialAdCount++;
+		SceneManager.LoadSceneAsync("1_Lobby");
+	}
+}

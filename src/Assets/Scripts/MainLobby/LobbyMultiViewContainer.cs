@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LobbyMultiViewContainer : MonoBehaviour {
+	public GameObject leaveRoomButton;
+
+	public void OnLeaveRoom() {
+		leaveRoomButton.SetActive(false);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LobbyTimeRaceViewContainer : MonoBehaviour {
+	void OnEnable() {
+		Common.singleModeData = GameDataBase.GetInstance().singleModeDatase;
+	}
+}

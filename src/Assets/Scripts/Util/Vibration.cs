@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class Vibration {
+	public static void Vibrate(long milliseconds) {
+		Handheld.Vibrate();
+	}
+}
