@@ -63,11 +63,7 @@ public static class Program {
 		if (p == typeof(GameObject)) return GameObject.Find(a) ?? new GameObject(a);
 		if (typeof(Component).IsAssignableFrom(p)) return GameObject.Find(a)?.GetComponent(p) ?? throw new ArgumentException("no active " + a + " with " + p.Name);
 		if (p.IsEnum) return Enum.Parse(p, a, true);
-		if (p.Name == "StageData") {
-			var db = p.Assembly.GetType("GameDataBase").GetMethod("GetInstance").Invoke(null, null);
-			var f = db.GetType().GetField("stageDatase");
-			return ((IList)f.GetValue(db))[int.Parse(a)];
-		}
+		if (p == typeof(StageData)) return GameDataBase.GetInstance().stageDatase[int.Parse(a)];
 		return System.Convert.ChangeType(a, p, CultureInfo.InvariantCulture);
 	}
 }

@@ -1,0 +1,87 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class InGameTests : GameTest {
+	InGameManager Enter(int stage) { StartToLobby().OnEnterStage(GameDataBase.GetInstance().stageDatase[stage]); Engine.Run(1); InGameManager m = Find<InGameManager>(); m.windDir = Vector3.zero; return m; }
+
+	static GameObject Named(string name) => Engine.Objects.FirstOrDefault(g => g.name.StartsWith(name));
+
+	static void Fire(float seconds = 4) { Press(KeyCode.Mouse0); Engine.Run(seconds); }
+
+	[Fact]
+	public void EnteredStageShotsFlyWithTheWindScoreOnTheBoardAndTheLastReturnsToTheLobby() {
+		InGameManager m = Enter(0);
+		Assert.Equal("InDoorStadiumMap", Engine.SceneName);
+		TargetBoardBase board = Named("TargetBoard").GetComponent<TargetBoardBase>();
+		m.windDir = new Vector3(6, 0, 0);
+		Fire();
+		Assert.Equal(8, board.lastDamagedScore);
+		Assert.Equal(8, m.totalScore);
+		GameObject hole = Named("default_bullethole_");
+		Assert.Same(board.transform, hole.transform.parent);
+		Assert.InRange(hole.transform.position.x, 0.2f, 0.5f);
+		Assert.NotNull(Named("BulletHit_Brick"));
+		m.windDir = Vector3.zero;
+		Fire();
+		Assert.Equal(10, board.lastDamagedScore);
+		Fire(50);
+		Assert.Equal("InDoorStadiumMap", Engine.SceneName);
+		Engine.Run(15);
+		Assert.Equal("1_Lobby", Engine.SceneName);
+		Assert.Equal(28, m.totalScore);
+		Assert.Equal(3, m.hitCount);
+		Assert.Equal(1, GameManager.Instance.showedInterstitialAdCount);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ShotIntoTheWallBehindTheBoardIsAMissAndNoShotWhileABulletFlies() {
+		InGameManager m = Enter(0);
+		m.mainPlayer.transform.position = new Vector3(5, 0, 0);
+		Press(KeyCode.Mouse0);
+		Fire();
+		Assert.Equal(1, m.shotCount);
+		Assert.Equal(1, m.missCount);
+		Assert.Equal(0, m.hitCount + m.totalScore + Named("TargetBoard").GetComponent<TargetBoardBase>().totalDamaged);
+		Assert.Null(Named("default_bullethole_"));
+		Assert.Equal(InGameFlowState.Ready, m.gameState);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void WeakTargetIsPassedThroughToTheBoardBehindAndBothScoresCount() {
+		InGameManager m = Enter(1);
+		Fire();
+		Assert.Equal(2, Named("WeakTarget").GetComponent<TargetBoardBase>().lastDamagedScore);
+		Assert.Equal(12, Named("TargetBoard").GetComponent<TargetBoardBase>().lastDamagedScore);
+		Assert.Equal(12, m.totalScore);
+		Assert.Equal(1, m.hitCount);
+		Assert.Equal(2, Engine.Objects.Count(g => g.name.StartsWith("default_bullethole_")));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BonusKeyIsKeptOutOfTheScoreAndReportedAsTheBonus() {
+		InGameManager m = Enter(2);
+		m.mainPlayer.transform.position = new Vector3(0.6f, 0.6f, 0);
+		Fire();
+		Assert.Equal(100, m.totalBonus);
+		Assert.Equal(0, m.totalScore);
+		Assert.Equal(1, m.hitCount);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ForcedFlightIgnoresTheWindAndScoresAtTheGivenHitPoint() {
+		InGameManager m = Enter(0);
+		BulletController bullet = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/InGame/Bullet"))).GetComponent<BulletController>();
+		bullet.bulletFollowCamera = m.mainPlayer.bulletFollowCamera;
+		// the given point is shifted 6 to the right (the rival's lane)
+		bullet.ShotBullet(Vector3.forward, 0, new Vector3(10, 0, 0), false, m.stageObject.transform.position + new Vector3(0.7f - 6, 0, -0.5f));
+		Engine.Run(3);
+		Assert.Equal(5, m.totalScore);
+		Assert.Equal(0.7f, Named("default_bullethole_").transform.position.x, 3);
+		Assert.Empty(Engine.Errors);
+	}
+}
