@@ -7,7 +7,6 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 public class AdTests : GameTest {
-	static StringWriter Log() { var w = new StringWriter(); Console.SetOut(w); return w; }
 	// ShowVideoAD sets the callbacks; its random pick is stopped so the network called is the one under test.
 	static string Play(Action network) { var r = ""; AdManager.Instance.ShowVideoAD((a, m) => r += a, () => r += "Closed"); AdManager.Instance.StopAllCoroutines(); network(); return r; }
 
@@ -91,7 +90,7 @@ public class AdTests : GameTest {
 	[Fact]
 	public void InterstitialAfterTimeRaceOrMiniGameMutesMusicUntilClosedButNotAfterAStage() {
 		StartToLobby();
-		var log = Log();
+		string log = Log(() => {
 		foreach (var mode in new[] { GamePlayMode.Single_Mode, GamePlayMode.Single_Mini, GamePlayMode.Single_Stage }) {
 			GameManager.Instance.gamePlayMode = mode;
 			Engine.LoadScene("1_Lobby");
@@ -104,7 +103,8 @@ public class AdTests : GameTest {
 			Assert.True(SoundManager.Instance.IsPlayBGM());
 			Assert.False(lobby.loadingTopPanel.activeSelf);
 		}
-		Assert.Contains("AdMob interstitial", log.ToString());
+		});
+		Assert.Contains("AdMob interstitial", log);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -112,20 +112,11 @@ public class AdTests : GameTest {
 	public void BannerAndInterstitialLoadOnlyOnlineAndAFailedInterstitialLoadCanBeRetried() {
 		StartToLobby();
 		var ads = AdManager.Instance;
-		var log = Log();
 		Application.internetReachability = NetworkReachability.NotReachable;
-		ads.LoadBanner();
-		ads.ShowBanner();
-		ads.LoadInterstitial();
-		Assert.Equal("", log.ToString());
+		Assert.Equal("", Log(() => { ads.LoadBanner(); ads.ShowBanner(); ads.LoadInterstitial(); }));
 		Assert.False(ads.isLoadedInterstitial);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		ads.LoadBanner();
-		ads.ShowBanner();
-		ads.HideBanner();
-		ads.DestroyBanner();
-		ads.DestroyBanner();
-		Assert.Matches("^AdMob banner \\S+ loaded at Top\n.* shown\n.* hidden\n.* destroyed\n$", log.ToString());
+		Assert.Matches("^AdMob banner \\S+ loaded at Top\n.* shown\n.* hidden\n.* destroyed\n$", Log(() => { ads.LoadBanner(); ads.ShowBanner(); ads.HideBanner(); ads.DestroyBanner(); ads.DestroyBanner(); }));
 		RewardBasedVideoAd.failLoad = "No fill";
 		ads.LoadInterstitial();
 		Assert.False(ads.isLoadedInterstitial);

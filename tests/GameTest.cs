@@ -49,6 +49,15 @@ public abstract class GameTest {
 
 	protected static string Screen => Engine.DumpScreen();
 
+	// What the game logs while a runs.
+	protected static string Log(Action a) {
+		var o = Console.Out;
+		var w = new System.IO.StringWriter();
+		Console.SetOut(w);
+		try { a(); } finally { Console.SetOut(o); }
+		return w.ToString();
+	}
+
 	protected static void Press(KeyCode key) {
 		Engine.PressKey(key);
 		Engine.Frame();

@@ -4,8 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class LobbyTests : GameTest {
-	static string Log(Action a) { var o = Console.Out; var w = new System.IO.StringWriter(); Console.SetOut(w); try { a(); } finally { Console.SetOut(o); } return w.ToString(); }
-
 	// the map scene loaded with the stage, then back to the lobby
 	static MainLobbyController Played(string map, string stagePref) {
 		Engine.Run(0.1f); Assert.Equal(map, Engine.SceneName); Assert.StartsWith(stagePref, Common.nowStageData.stagePrefName);
