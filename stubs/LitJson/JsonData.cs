@@ -11,7 +11,6 @@ namespace LitJson {
 		readonly JsonElement e;
 		internal JsonData(JsonElement e) { this.e = e; }
 
-		public bool IsObject => e.ValueKind == JsonValueKind.Object;
 		public bool IsArray => e.ValueKind == JsonValueKind.Array;
 		public int Count => IsArray ? e.GetArrayLength() : Keys.Count;
 		public ICollection<string> Keys {

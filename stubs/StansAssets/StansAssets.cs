@@ -84,13 +84,10 @@ public class UM_GameServiceManager {
 
 public class UM_InAppPurchaseManager {
 	public static readonly UM_InAppPurchaseManager Client = new UM_InAppPurchaseManager();
-	public bool IsConnected { get; private set; }
 
 	public void Connect() {
-		IsConnected = true;
 		Debug.Log("Billing connected");
 	}
-	public bool IsProductPurchased(string id) => false;
 }
 
 public class IOSProductTemplate {

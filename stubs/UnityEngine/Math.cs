@@ -64,30 +64,16 @@ namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
-		public static Color red => new Color(1, 0, 0);
 		public static Color green => new Color(0, 1, 0);
 	}
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Infinity = float.PositiveInfinity;
-		public static float Abs(float v) => Math.Abs(v);
-		public static int Abs(int v) => Math.Abs(v);
-		public static float Min(float a, float b) => Math.Min(a, b);
-		public static int Min(int a, int b) => Math.Min(a, b);
-		public static float Max(float a, float b) => Math.Max(a, b);
-		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
-		public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
-		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Sqrt(float v) => (float)Math.Sqrt(v);
 	}
 
 	public static class Random {
 		static System.Random r = new System.Random();
-		public static void InitState(int seed) => r = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
 		public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
 	}

@@ -6,7 +6,6 @@ using System.Text.Json;
 
 namespace UnityEngine {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum SystemLanguage {
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
 		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
@@ -20,7 +19,6 @@ namespace UnityEngine {
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
 		public static string version = "1.0.0";
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static bool isQuitRequested;
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		public static void Quit() { Debug.Log("Application.Quit"); isQuitRequested = true; }
@@ -42,7 +40,6 @@ namespace UnityEngine {
 	public static class Input {
 		public static bool multiTouchEnabled = true;
 		public static bool GetKeyDown(KeyCode k) => Engine.keys.Contains(k);
-		public static bool GetKey(KeyCode k) => GetKeyDown(k);
 		public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
 	}
 	public static class Time {
@@ -52,7 +49,6 @@ namespace UnityEngine {
 	}
 	public static class Debug {
 		public static void Log(object m) => Console.WriteLine(m);
-		public static void LogWarning(object m) => Log("Warning: " + m);
 		public static void LogError(object m) => Log("Error: " + m);
 		public static void DrawRay(Vector3 o, Vector3 d, Color c = default, float t = 0f) { }
 	}
@@ -79,7 +75,6 @@ namespace UnityEngine {
 		public static string GetString(string k, string def = "") => Get(k, def);
 		public static void SetInt(string k, int v) => Set(k, v);
 		public static void SetString(string k, string v) => Set(k, v);
-		public static bool HasKey(string k) => D.ContainsKey(k);
 		public static void DeleteAll() { D.Clear(); Save(); }
 		public static void Save() => System.IO.File.WriteAllLines(File, D.Select(p =>
 			(p.Value is int ? "i\t" : "s\t") + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value.ToString())));
@@ -112,8 +107,7 @@ namespace UnityEngine {
 		bool playing;
 		float start;
 		public AudioClip clip;
-		public bool loop, mute;
-		public float volume = 1f;
+		public bool loop;
 		public bool isPlaying => playing && (loop || Time.time < start + (clip == null ? 0f : clip.length));
 		public void Play() => PlayDelayed(0f);
 		public void PlayDelayed(float d) { playing = true; start = Time.time + d; }

@@ -144,8 +144,6 @@ namespace UnityEngine {
 			p?.children.Add(this);
 			if (worldStays) position = w;
 		}
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public Transform Find(string n) {
 			var t = this;
 			foreach (var p in n.Split('/')) if ((t = t?.children.FirstOrDefault(c => c.name == p)) == null) return null;

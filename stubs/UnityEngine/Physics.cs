@@ -8,7 +8,7 @@ namespace UnityEngine {
 		public Vector3 center, size = Vector3.one;
 	}
 	public class Rigidbody : Component {
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public Vector3 velocity;
 	}
 
