@@ -24,6 +24,12 @@ public static partial class Scenes {
 		return Node(name, parent, active).AddComponent<T>();
 	}
 
+	static GameObject Sprite(string name, GameObject parent, string spriteName) {
+		UISprite sprite = Widget<UISprite>(name, parent, false);
+		sprite.spriteName = spriteName;
+		return sprite.gameObject;
+	}
+
 	static void BuildIntro() {
 		GameObject uiRoot = Node("UI Root", null);
 		IntroLoading intro = Widget<IntroLoading>("IntroLoading", null);
@@ -35,9 +41,10 @@ public static partial class Scenes {
 		intro.loadingLabel = Widget<UILabel>("LoadingLabel", intro.initLoadingUIGroup);
 		intro.loadingLabelDesc = Widget<UILabel>("LoadingLabelDesc", intro.initLoadingUIGroup);
 		intro.versionLabel = Widget<UILabel>("VersionLabel", uiRoot);
-		intro.applyTextDialog = Node("ApplyTextDialog", uiRoot, false);
-		intro.topSelected = Node("TopSelected", intro.applyTextDialog, false);
-		intro.bottomSelected = Node("BottomSelected", intro.applyTextDialog, false);
+		// the consent dialog and its two check marks, seen on the screen as sprites
+		intro.applyTextDialog = Sprite("ApplyTextDialog", uiRoot, "dialog");
+		intro.topSelected = Sprite("TopSelected", intro.applyTextDialog, "check");
+		intro.bottomSelected = Sprite("BottomSelected", intro.applyTextDialog, "check");
 	}
 
 	static void BuildLobby() {

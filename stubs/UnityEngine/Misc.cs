@@ -16,7 +16,8 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		// the OS language, as LANG sets it (English when none)
+		public static SystemLanguage systemLanguage = Enum.TryParse(System.Globalization.CultureInfo.CurrentUICulture.Parent.EnglishName, out SystemLanguage l) ? l : SystemLanguage.English;
 		public static int targetFrameRate = -1;
 		public static string version = "1.0.0";
 		public static bool isQuitRequested;
