@@ -43,19 +43,16 @@ public class UserInfoTests : GameTest {
 
 	[Fact]
 	public void BuyingOnEachTabTakesThePriceAndGrantsTheItemAndTheEquippedItemsGiveTheStats() {
-		UserInfo u = Load();
+		EquipmentViewContainer equipment = StartToLobby().equipmentViewContainer;
+		UserInfo u = Common.mainUserInfo;
 		u.SetUserGold(5000, "test");
 		u.SetUserCash(100, "test");
-		u.BuyItem(MainMenuTab.Rifle, 1);
-		u.BuyItem(MainMenuTab.Rifle, 2);
-		u.BuyItem(MainMenuTab.Bullet, 2);
-		u.BuyItem(MainMenuTab.Sights, 2);
-		u.BuyItem(MainMenuTab.Gear, 1);
-		u.BuyItem(MainMenuTab.HelpItem, 0);
-		u.BuyItem(MainMenuTab.HelpItem, 1);
-		u.SetEquipItem(MainMenuTab.Rifle, 2);
-		u.SetEquipItem(MainMenuTab.Bullet, 2);
-		u.SetEquipItem(MainMenuTab.Sights, 2);
+		foreach (string item in new[] { "Rifle 1", "Rifle 2", "Bullet 2", "Sights 2", "Gear 1", "HelpItem 0", "HelpItem 1" }) {
+			equipment.OnSelectedMainTab(new GameObject(item.Split(' ')[0]));
+			equipment.OnBuyItem(new GameObject(item.Split(' ')[1]));
+			if (item != "Gear 1" && !item.StartsWith("HelpItem")) equipment.OnEquipItem(new GameObject(item.Split(' ')[1]));
+		}
+		Assert.Contains("GoldLabel: 3,000", Screen);
 		u = Load();
 		Assert.Equal(5000 - 1000 - 600 - 200 - 200, (int)u.gold);
 		Assert.Equal(100 - 50 - 10 - 30, (int)u.cash);
@@ -94,32 +91,39 @@ public class UserInfoTests : GameTest {
 	}
 
 	[Fact]
-	public void AGameWearsTheRifleAndUsesABulletDownToZeroThenFallsBackToTheDefaultBullet() {
-		UserInfo u = Load();
+	public void EachShotWearsTheRifleAndUsesABulletDownToZeroThenFallsBackToTheDefaultBullet() {
+		MainLobbyController lobby = StartToLobby();
+		UserInfo u = Common.mainUserInfo;
 		Rifle(1).useDurability = 3;
 		u.riffleDurability[1] = 2;
 		u.bulletCount[1] = 1;
 		u.SetEquipItem(MainMenuTab.Rifle, 1);
 		u.SetEquipItem(MainMenuTab.Bullet, 1);
-		u.UpdateEquipItem();
+		lobby.OnEnterStage(GameDataBase.GetInstance().stageDatase[0]);
+		Engine.Run(1);
+		Press(KeyCode.Mouse0);
 		u = Load();
 		Assert.Equal(0, (int)u.riffleDurability[1]);
 		Assert.Equal(0, (int)u.bulletCount[1]);
-		Assert.True(u.ChangeDefaltBullet());
-		Assert.Equal(0, (int)Load().currentBulletIndex);
-		Assert.False(Common.mainUserInfo.ChangeDefaltBullet());
+		Assert.Equal(0, (int)u.currentBulletIndex);
+		Assert.False(u.ChangeDefaltBullet());
 	}
 
 	[Fact]
 	public void RepairCostsTheMissingShareAndAutoRepairPrefersAffordableDiaThenGold() {
-		UserInfo u = Load();
+		EquipmentViewContainer equipment = StartToLobby().equipmentViewContainer;
+		UserInfo u = Common.mainUserInfo;
 		Assert.Equal(250, Rifle(1).GetRepairPriceGold(25));
 		Assert.Equal(2, Rifle(2).GetRepairPriceDia(90));
 		u.gold = 1000;
 		u.cash = 100;
 		u.riffleDurability[1] = 10;
-		u.rifleRepair(Rifle(1), BuyType.Gold, 400);
-		u.rifleRepair(Rifle(2), BuyType.Dia, 20);
+		u.riffleDurability[2] = 0;
+		u.currentRiffleIndex = 1;
+		equipment.OnRepairRifle(new GameObject("Gold"));
+		u.currentRiffleIndex = 2;
+		equipment.OnRepairRifle(new GameObject("Dia"));
+		Assert.Contains("GoldLabel: 600", Screen);
 		u = Load();
 		Assert.Equal(50, (int)u.riffleDurability[1]);
 		Assert.Equal(100, (int)u.riffleDurability[2]);
@@ -129,7 +133,7 @@ public class UserInfoTests : GameTest {
 		u.currentRiffleIndex = 1;
 		u.riffleDurability[1] = 0;
 		Assert.False(u.autoRifleRepair());
-		u.isAutoRepair = true;
+		equipment.OnToggleAutoRepair();
 		u.cash = 5;
 		Assert.True(u.autoRifleRepair());
 		Assert.Equal(100, (int)u.gold);

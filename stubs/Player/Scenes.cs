@@ -55,7 +55,7 @@ public static partial class Scenes {
 		controller.mainLobbyButtons = new GameObject[4];
 		for(int i = 0 ; i < 4 ; i++) {
 			controller.mainLobbyButtons[i] = Node(((SelectedLobbyType)i).ToString(), lobby);
-			Node("ICONGroup", controller.mainLobbyButtons[i]);
+			Sprite("ICONGroup", controller.mainLobbyButtons[i], "icon_" + (SelectedLobbyType)i);
 		}
 		controller.miniGameButton = Node("MiniGameButton", lobby);
 
