@@ -1,5 +1,6 @@
 // Stand-in for the ad SDKs (AdMob, Unity Ads, AdColony, Vungle): every ad loads at once and plays out, reporting through the SDK's callbacks.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api {
@@ -88,13 +89,13 @@ namespace UnityEngine.Advertisements {
 
 	public static class Advertisement {
 		public static ShowResult? nextResult = ShowResult.Finished; // test hook: what a shown ad reports, null = not ready
-		static string gameId;
+		static bool initialized;
 
 		public static void Initialize(string id, bool testMode) {
-			gameId = id;
+			initialized = true;
 			Debug.Log("Unity Ads initialized: " + id + (testMode ? " (test mode)" : ""));
 		}
-		public static bool IsReady(string placement) => gameId != null && nextResult != null;
+		public static bool IsReady(string placement) => initialized && nextResult != null;
 		public static void Show(string placement, ShowOptions options) {
 			Debug.Log("Unity Ads shown: " + placement + " -> " + nextResult);
 			options.resultCallback(nextResult.Value);
@@ -106,13 +107,14 @@ public static class AdColony {
 	public static bool? videoShown = true; // test hook: OnVideoFinished's argument, null = not available
 	public static Action OnVideoStarted;
 	public static Action<bool> OnVideoFinished;
-	static string[] zones = new string[0];
+	static readonly HashSet<string> zones = new HashSet<string>();
 
+	// each configuration adds its zones
 	public static void Configure(string version, string appId, params string[] zoneIds) {
-		zones = zoneIds;
+		zones.UnionWith(zoneIds);
 		Debug.Log("AdColony configured: " + appId + " zones " + string.Join(",", zoneIds));
 	}
-	public static bool IsVideoAvailable(string zone) => videoShown != null && Array.IndexOf(zones, zone) >= 0;
+	public static bool IsVideoAvailable(string zone) => videoShown != null && zones.Contains(zone);
 	public static void ShowVideoAd(string zone) {
 		Debug.Log("AdColony video shown: " + zone);
 		OnVideoStarted?.Invoke();
