@@ -25,9 +25,5 @@ namespace LitJson {
 
 		public static explicit operator string(JsonData d) => d.e.GetString();
 		public static explicit operator int(JsonData d) => d.e.GetInt32();
-		public static explicit operator long(JsonData d) => d.e.GetInt64();
-		public static explicit operator double(JsonData d) => d.e.GetDouble();
-		public static explicit operator bool(JsonData d) => d.e.GetBoolean();
-		public override string ToString() => e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
 	}
 }
