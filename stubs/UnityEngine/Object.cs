@@ -77,16 +77,10 @@ namespace UnityEngine {
 			yield return this;
 			foreach (var c in transform.children.ToArray()) foreach (var g in c.go.Tree(all)) yield return g;
 		}
-		public T GetComponentInChildren<T>(bool inactive = false) => GetComponentsInChildren<T>(inactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool inactive = false) => Tree(inactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
-		public Component GetComponentInChildren(Type t) => Tree(false).SelectMany(g => g.comps).FirstOrDefault(t.IsInstanceOfType);
 		public T GetComponentInParent<T>() {
 			for (var t = transform; t != null; t = t.parent) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
 			return default;
-		}
-		public Component GetComponentInParent(Type type) {
-			for (var t = transform; t != null; t = t.parent) { var c = t.go.GetComponent(type); if (c != null) return c; }
-			return null;
 		}
 		public void SendMessage(string m, object arg = null) {
 			bool got = false;
@@ -106,8 +100,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool inactive = false) => go.GetComponentInChildren<T>(inactive);
-		public T[] GetComponentsInChildren<T>(bool inactive = false) => go.GetComponentsInChildren<T>(inactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 		public void SendMessage(string m, object arg = null) => go.SendMessage(m, arg);
 	}
@@ -126,8 +118,6 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator e) => Engine.Start(this, e);
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopCoroutine(IEnumerator e) => Engine.Stop(c => c.e == e);
 		public void StopAllCoroutines() => Engine.Stop(c => c.owner == this);
 	}
 
@@ -169,7 +159,4 @@ namespace UnityEngine {
 		public Type m_Type0, m_Type1, m_Type2;
 		public RequireComponent(Type a, Type b = null, Type c = null) { m_Type0 = a; m_Type1 = b; m_Type2 = c; }
 	}
-	public class SerializeField : Attribute { }
-	public class HideInInspector : Attribute { }
-	public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
 }

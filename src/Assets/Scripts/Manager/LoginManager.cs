@@ -16,7 +16,6 @@ public class LoginManager : MonoBehaviour {
 		}
 	}
 
-	GameObject loadingPanel;
 	GameObject target;
 	string callback;
 
@@ -26,16 +25,13 @@ public class LoginManager : MonoBehaviour {
 
 	// 로그인 여부를 묻고 로그인 후 target 에 callback 전달
 	public void LoginCheck(GameObject loadingPanel, GameObject target, string callback) {
-		this.loadingPanel = loadingPanel;
 		this.target = target;
 		this.callback = callback;
 		PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage"), LocalStringDatabase.GetString("UI_LoginCheckMsg"), PopupType.MB_OKCancle, gameObject, "OnLoginConfirm");
 	}
 
 	void OnLoginConfirm() {
-		loadingPanel.SetActive(true);
 		UM_GameServiceManager.Instance.Connect();
-		loadingPanel.SetActive(false);
 		if(UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 			Prefs.SetBoolean(PrefsKeys.SocialLogin, true);
 			target.SendMessage(callback);
