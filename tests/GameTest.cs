@@ -27,6 +27,7 @@ public abstract class GameTest {
 		AdColony.videoShown = true;
 		Vungle.nextPlay = Vungle.Play.Completed;
 		RewardBasedVideoAd.failLoad = null;
+		UM_InAppPurchaseManager.isPaid = false;
 		ClearEvents(typeof(Vungle), null);
 		ClearEvents(typeof(RewardBasedVideoAd), RewardBasedVideoAd.Instance);
 		UM_GameServiceManager.Instance.Disconnect();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,12 +34,14 @@ public class LobbyTests : GameTest {
 	}
 
 	[Fact]
-	public void CrossPromotionBannerShowsFromTheSecondStartAndOpensTheStoreLinkThenCloses() {
-		var lobby = StartToLobby();
-		Assert.False(lobby.crossPromotionBannerPanel.gameObject.activeSelf);
-		lobby = StartToLobby();
-		Assert.True(lobby.crossPromotionBannerPanel.gameObject.activeSelf);
-		Assert.NotNull(lobby.crossPromotionBannerTexture.mainTexture);
+	public void CrossPromotionBannerShowsAtALaterStartWhenTheMoreGamesListIsEmptyAndOpensTheStoreLink() {
+		Prefs.SetBoolean(PrefsKeys.isFirstPlay, false);
+		string list = Path.Combine(AppContext.BaseDirectory, "PromotionServer/moregame.json"), served = File.ReadAllText(list);
+		File.WriteAllText(list, "{\"notilistcnt\":0}");
+		MainLobbyController lobby;
+		try { lobby = StartToLobby(); } finally { File.WriteAllText(list, served); }
+		Assert.Null(Find<MoreGameContainer>());
+		Assert.Contains("CrossPromotionBanner/BannerTexture (texture): banner\n", Screen);
 		Assert.Contains("OpenURL: market://details?id=com.example.othergame", Log(lobby.OnClickCrossPromotionBanner));
 		Assert.False(lobby.crossPromotionBannerPanel.gameObject.activeSelf);
 		Engine.LoadScene("1_Lobby");
@@ -80,6 +83,50 @@ public class LobbyTests : GameTest {
 		Press(KeyCode.Escape);
 		Assert.Contains("UserExpLabel: MAX\n", Screen);
 		Assert.Contains("UserExpProgressBar (bar): 1\n", Screen);
+	}
+
+	[Fact]
+	public void ChargeShopBuysGoldWithCashAndCashOnlyWhenTheStorePays() {
+		var lobby = StartToLobby();
+		ChargeShopContainer shop = lobby.chargeShopContainer;
+		lobby.OnChargeButton(new GameObject("Gold"));
+		shop.OnBuyItem(GameObject.Find("Gold_1000"));
+		Assert.Contains("GoldLabel: 1,000\n", Screen);
+		Assert.Contains("CashLabel: -10\n", Screen);
+		lobby.OnChargeButton(new GameObject("Cash"));
+		shop.OnBuyItem(GameObject.Find("Cash_100"));
+		Assert.Contains("Title: Purchase failed\n", Screen);
+		Assert.Contains("CashLabel: -10\n", Screen);
+		Find<PopupDialogController>().OnOK();
+		UM_InAppPurchaseManager.isPaid = true;
+		shop.OnBuyItem(GameObject.Find("Cash_550"));
+		Assert.False(shop.loadingTopPanel.activeSelf);
+		Assert.Null(Find<PopupDialogController>());
+		Assert.Contains("CashLabel: 540\n", Screen);
+		new UserInfo().LoadData();
+		Assert.Equal((1000, 540), ((int)Common.mainUserInfo.gold, (int)Common.mainUserInfo.cash));
+	}
+
+	[Fact]
+	public void SettingsTogglesAndTheChosenLanguageApplyAtOnceAndStayForTheNextStart() {
+		var lobby = StartToLobby();
+		lobby.OnClickSetting();
+		foreach (string key in SettingContainer.settingKeys) lobby.settingContainer.OnToggleSetting(GameObject.Find(key));
+		lobby.settingContainer.OnClickLanguageTypeSelect();
+		lobby.settingContainer.OnSelectLanguageType(GameObject.Find("Korean"));
+		Assert.False(lobby.settingContainer.languageTypeSelect.activeSelf);
+		Press(KeyCode.Escape);
+		Press(KeyCode.Escape);
+		Assert.Contains("Title: 종료\n", Screen);
+		lobby = StartToLobby();
+		lobby.OnClickSetting();
+		foreach (string key in SettingContainer.settingKeys) Assert.Contains("SettingContainer/" + key + " (sprite): toggle_off\n", Screen);
+		Assert.Contains("FreeCoinDescLabel: 영상 보고 100 골드", Screen);
+		Assert.False(SoundManager.Instance.IsPlayBGM());
+		SoundManager.Instance.PlaySFX("std_shotready");
+		Assert.DoesNotContain(SoundManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying);
+		Assert.False(Prefs.GetBoolean(PrefsKeys.Vibrate));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -163,7 +210,7 @@ public class LobbyTests : GameTest {
 		lobby.OnClickMoreGame();
 		Engine.Run(0.1f);
 		Find<MoreGameContainer>().OnClose();
-		GameDataBase.GetInstance().crossPromotionURL = "file:PromotionServer/missing.json";
+		GameDataBase.GetInstance().moreGameURL = "file:PromotionServer/missing.json";
 		Assert.Contains("OpenURL: market://search?q=pub:Velrovo", Log(() => { lobby.OnClickMoreGame(); Engine.Run(0.1f); }));
 		Assert.Null(Find<MoreGameContainer>());
 		Assert.False(lobby.loadingTopPanel.activeSelf);

@@ -68,6 +68,12 @@ public static partial class Scenes {
 		controller.equipmentViewContainer.abilityHelpInfoPopup = Node("AbilityHelpInfoPopup", controller.equipmentViewContainer.gameObject, false);
 		controller.settingContainer = Widget<SettingContainer>("SettingContainer", lobby, false);
 		controller.settingContainer.languageTypeSelect = Node("LanguageTypeSelect", controller.settingContainer.gameObject, false);
+		foreach(string key in SettingContainer.settingKeys) {
+			Widget<UISprite>(key, controller.settingContainer.gameObject);
+		}
+		foreach(LanguageType language in System.Enum.GetValues(typeof(LanguageType))) {
+			Widget<UILabel>(language.ToString(), controller.settingContainer.languageTypeSelect).text = language.ToString();
+		}
 		controller.chargeShopContainer = Widget<ChargeShopContainer>("ChargeShopContainer", lobby, false);
 		controller.chargeShopContainer.loadingTopPanel = Node("LoadingTopPanel", controller.chargeShopContainer.gameObject, false);
 		controller.packageShopContainer = Widget<PackageShopContainer>("PackageShopContainer", lobby, false);

@@ -84,9 +84,17 @@ public class UM_GameServiceManager {
 
 public class UM_InAppPurchaseManager {
 	public static readonly UM_InAppPurchaseManager Client = new UM_InAppPurchaseManager();
+	public static bool isPaid; // test hook: the store answers unpaid unless a test sets this
+
 
 	public void Connect() {
 		Debug.Log("Billing connected");
+	}
+
+	// done(paid)
+	public void Purchase(string productId, Action<bool> done) {
+		Debug.Log("Billing: purchase " + productId + (isPaid ? " paid" : " not paid"));
+		done(isPaid);
 	}
 }
 

@@ -247,14 +247,14 @@ namespace UnityEngine {
 			foreach (var r in Live.Where(g => g.transform.parent == null))
 				foreach (var g in r.Tree(false)) foreach (var c in g.comps.OfType<Behaviour>()) {
 					if (!c.enabled) continue;
-					string k = c.GetType().Name, m = k == "UILabel" ? "text" : k == "UISprite" ? "spriteName" : k == "UIProgressBar" ? "value" : null;
+					string k = c.GetType().Name, m = k == "UILabel" ? "text" : k == "UISprite" ? "spriteName" : k == "UIProgressBar" ? "value" : k == "UITexture" ? "mainTexture" : null;
 					if (m == null) continue;
 					var t = c.GetType();
 					object v = t.GetProperty(m)?.GetValue(c) ?? t.GetField(m)?.GetValue(c);
 					var p = g.name;
 					for (var x = g.transform.parent; x != null; x = x.parent) p = x.name + "/" + p;
-					sb.Append(p + (k == "UILabel" ? "" : k == "UISprite" ? " (sprite)" : " (bar)") + ": "
-						+ (v is float f ? f.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : ("" + v).Replace("\n", "\\n")) + "\n");
+					sb.Append(p + (k == "UILabel" ? "" : k == "UISprite" ? " (sprite)" : k == "UITexture" ? " (texture)" : " (bar)") + ": "
+						+ (v is float f ? f.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : v is Object o ? o.name : ("" + v).Replace("\n", "\\n")) + "\n");
 				}
 			return sb.ToString();
 		}

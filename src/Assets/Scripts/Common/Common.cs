@@ -36,7 +36,12 @@ public static class Common {
 		return resource;
 	}
 
+	// 설정에서 고른 언어, 없으면 기기 언어
 	public static LanguageType GetSystemLanguage() {
+		int selectedLanguage = Prefs.GetInt(PrefsKeys.LanguageType, -1);
+		if(selectedLanguage >= 0) {
+			return (LanguageType)selectedLanguage;
+		}
 		string systemLanguage = Application.systemLanguage.ToString();
 		foreach(LanguageType languageType in Enum.GetValues(typeof(LanguageType))) {
 			if(languageType.ToString().Replace("_", "") == systemLanguage) {
@@ -47,7 +52,7 @@ public static class Common {
 	}
 
 	public static string GetDeviceLangByAds() {
-		return GetSystemLanguage() == LanguageType.Korean ? "kr" : "en";
+		return Application.systemLanguage == SystemLanguage.Korean ? "kr" : "en";
 	}
 
 	public static void GetCountryCode() {

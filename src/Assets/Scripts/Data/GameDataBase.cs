@@ -35,6 +35,7 @@ public class GameDataBase {
 	public int timePerRewardVideo;
 	public int interstitialAdGameCount;
 	public string crossPromotionURL;
+	public string moreGameURL;
 
 	public List<StageData> stageDatase = new List<StageData>();
 	public List<LevelData> levelDatase = new List<LevelData>();

@@ -24,7 +24,7 @@ public class MoreGameManager {
 
 	public IEnumerator Initialize() {
 		moreGamePackages.Clear();
-		using(WWW www = new WWW(GameDataBase.GetInstance().crossPromotionURL)) {
+		using(WWW www = new WWW(GameDataBase.GetInstance().moreGameURL)) {
 			yield return www;
 			if(string.IsNullOrEmpty(www.error)) {
 				JsonData responeData = JsonMapper.ToObject(www.text);

@@ -8,6 +8,7 @@ public static class PrefsKeys {
 	public const string isFirstPlay = "isFirstPlay";
 	public const string ReviewPopupShowCount = "ReviewPopupShowCount";
 	public const string SocialLogin = "SocialLogin";
+	public const string LanguageType = "LanguageType";
 }
 
 public static class Prefs {
