@@ -10,7 +10,7 @@ public class InGameTests : GameTest {
 	static void Fire(float seconds = 4) { Press(KeyCode.Mouse0); Engine.Run(seconds); }
 
 	[Fact]
-	public void EnteredStageShotsFlyWithTheWindScoreOnTheBoardAndTheLastReturnsToTheLobby() {
+	public void EnteredStageShotsFlyWithTheWindScoreOnTheBoardAndTheLastSavesTheScoreAsExpInTheLobby() {
 		InGameManager m = Enter(0);
 		Assert.Equal("InDoorStadiumMap", Engine.SceneName);
 		TargetBoardBase board = Named("TargetBoard").GetComponent<TargetBoardBase>();
@@ -32,6 +32,9 @@ public class InGameTests : GameTest {
 		Assert.Equal(28, m.totalScore);
 		Assert.Equal(3, m.hitCount);
 		Assert.Equal(1, GameManager.Instance.showedInterstitialAdCount);
+		Assert.Contains("UserExpLabel: 28/100", Screen);
+		new UserInfo().LoadData();
+		Assert.Equal(28, (int)Common.mainUserInfo.expValue);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -62,13 +65,17 @@ public class InGameTests : GameTest {
 	}
 
 	[Fact]
-	public void BonusKeyIsKeptOutOfTheScoreAndReportedAsTheBonus() {
+	public void BonusKeyIsKeptOutOfTheScoreAndReportedAsTheBonusPaidAsGold() {
 		InGameManager m = Enter(2);
 		m.mainPlayer.transform.position = new Vector3(0.6f, 0.6f, 0);
-		Fire();
+		Fire(5);
 		Assert.Equal(100, m.totalBonus);
 		Assert.Equal(0, m.totalScore);
 		Assert.Equal(1, m.hitCount);
+		for(int i = 0; i < 3; i++) Fire(5);
+		Fire(70);
+		Assert.Equal(500, (int)Common.mainUserInfo.gold);
+		Assert.Contains("GoldLabel: 500", Screen);
 		Assert.Empty(Engine.Errors);
 	}
 

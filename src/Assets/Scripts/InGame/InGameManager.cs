@@ -55,15 +55,22 @@ public class InGameManager : MonoBehaviour {
 	}
 
 	IEnumerator NextShot() {
-		bool last = IsLastShot();
-		gameState = last ? InGameFlowState.GameOver : InGameFlowState.FlyBullet;
-		yield return new WaitForSeconds(2f);
-		mainPlayer.bulletFollowCamera.gameObject.SetActive(false);
-		if(!last) {
-			gameState = InGameFlowState.Ready;
+		if(IsLastShot()) {
+			yield return StartCoroutine(GameOver());
 			yield break;
 		}
+		yield return new WaitForSeconds(2f);
+		mainPlayer.bulletFollowCamera.gameObject.SetActive(false);
+		gameState = InGameFlowState.Ready;
+	}
+
+	// 마지막 총알: 점수는 경험치로, 보너스는 골드로 저장하고 로비로
+	IEnumerator GameOver() {
+		gameState = InGameFlowState.GameOver;
+		yield return new WaitForSeconds(2f);
 		Debug.Log("Game over score: " + totalScore + " hit: " + hitCount + " miss: " + missCount);
+		Common.mainUserInfo.SetUserExpIsLevelUp(totalScore);
+		Common.mainUserInfo.SetUserGold(totalBonus, "GameBonus");
 		GameManager.Instance.showedInterstitialAdCount++;
 		SceneManager.LoadSceneAsync("1_Lobby");
 	}
