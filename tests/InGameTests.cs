@@ -91,4 +91,15 @@ public class InGameTests : GameTest {
 		Assert.Equal(0.7f, Named("default_bullethole_").transform.position.x, 3);
 		Assert.Empty(Engine.Errors);
 	}
+	[Fact]
+	public void MiniGameEndsAtItsTimeLimitWithBulletsLeft() {
+		StartToLobby().OnStartMiniGame();
+		Engine.Run(28);
+		InGameManager m = Find<InGameManager>();
+		Assert.Equal(InGameFlowState.Ready, m.gameState);
+		Engine.Run(5);
+		Assert.Equal("1_Lobby", Engine.SceneName);
+		Assert.Equal(0, m.shotCount);
+		Assert.Empty(Engine.Errors);
+	}
 }

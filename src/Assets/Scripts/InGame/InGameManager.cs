@@ -12,6 +12,7 @@ public class InGameManager : MonoBehaviour {
 	public int missCount;
 	public int totalScore;
 	public int totalBonus;
+	float playTime;
 
 	void Awake() {
 		Common.InGmaeManager = this;
@@ -23,6 +24,14 @@ public class InGameManager : MonoBehaviour {
 		stageObject = Instantiate(Common.ResourceLoad("Prefabs/Stage/" + stage.stagePrefName), mainPlayer.transform.position + new Vector3(0, 0, dist), Quaternion.identity) as GameObject;
 		windDir = new Vector3(Random.Range(stage.windMin, stage.windMax), 0, 0);
 		Debug.Log("Stage " + stage.stagePrefName + " dist: " + dist + " wind: " + windDir.x);
+	}
+
+	void Update() {
+		// 제한 시간이 다 되면 총알이 남아도 끝
+		if(Common.nowStageData.limitTime > 0 && gameState != InGameFlowState.GameOver && (playTime += Time.deltaTime) >= Common.nowStageData.limitTime) {
+			Debug.Log("Time over: " + shotCount + " of " + Common.nowStageData.limitBullet + " shots");
+			StartCoroutine(GameOver());
+		}
 	}
 
 	public bool IsPossibleShot() {
@@ -39,6 +48,9 @@ public class InGameManager : MonoBehaviour {
 	}
 
 	public void ReachedBullet(int score, GameObject bullet, int bonus = 0) {
+		if(gameState == InGameFlowState.GameOver) {
+			return;
+		}
 		if(score < 0) {
 			missCount++;
 			Debug.Log("Miss");
@@ -61,10 +73,12 @@ public class InGameManager : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(2f);
 		mainPlayer.bulletFollowCamera.gameObject.SetActive(false);
-		gameState = InGameFlowState.Ready;
+		if(gameState != InGameFlowState.GameOver) {
+			gameState = InGameFlowState.Ready;
+		}
 	}
 
-	// 마지막 총알: 점수는 경험치로, 보너스는 골드로 저장하고 로비로
+	// 마지막 총알, 제한 시간: 점수는 경험치로, 보너스는 골드로 저장하고 로비로
 	IEnumerator GameOver() {
 		gameState = InGameFlowState.GameOver;
 		yield return new WaitForSeconds(2f);
