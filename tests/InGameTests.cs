@@ -80,17 +80,26 @@ public class InGameTests : GameTest {
 	}
 
 	[Fact]
-	public void ForcedFlightIgnoresTheWindAndScoresAtTheGivenHitPoint() {
-		InGameManager m = Enter(0);
-		BulletController bullet = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/InGame/Bullet"))).GetComponent<BulletController>();
-		bullet.bulletFollowCamera = m.mainPlayer.bulletFollowCamera;
-		// the given point is shifted 6 to the right (the rival's lane)
-		bullet.ShotBullet(Vector3.forward, 0, new Vector3(10, 0, 0), false, m.stageObject.transform.position + new Vector3(0.7f - 6, 0, -0.5f));
-		Engine.Run(3);
-		Assert.Equal(5, m.totalScore);
-		Assert.Equal(0.7f, Named("default_bullethole_").transform.position.x, 3);
+	public void MultiRivalFiresByForcedFlightOntoItsOwnBoardAfterEachShotAndTheRoundsEndInTheMultiTab() {
+		StartToLobby().OnStartMultiGame(GamePlayMode.Multi_1);
+		Engine.Run(1);
+		InGameManager m = Find<InGameManager>();
+		TargetBoardBase board = Named("TargetBoard").GetComponent<TargetBoardBase>(), rival = Named("RivalTargetBoard").GetComponent<TargetBoardBase>();
+		Fire(1.5f);
+		BulletController bullet = m.rivalBullet.GetComponent<BulletController>();
+		Engine.Run(2.5f);
+		Transform hole = Engine.Objects.Single(g => g.transform.parent == rival.transform && g.name.StartsWith("default_bullethole_")).transform;
+		Assert.Equal((bullet.lastHitPosition.x, bullet.lastHitPosition.y), (hole.position.x, hole.position.y));
+		Assert.InRange(hole.position.x, 5, 7);
+		Assert.InRange(m.rivalScore, 5, 10);
+		for(int i = 0; i < 3; i++) Fire();
+		Fire(70);
+		Assert.Equal((5, m.totalScore, m.rivalScore), (m.shotCount, board.totalDamaged, rival.totalDamaged));
+		Assert.Equal("1_Lobby", Engine.SceneName);
+		Assert.Equal(SelectedLobbyType.Multi, Find<MainLobbyController>().selectedLobbyType);
 		Assert.Empty(Engine.Errors);
 	}
+
 	[Fact]
 	public void MiniGameEndsAtItsTimeLimitWithBulletsLeft() {
 		StartToLobby().OnStartMiniGame();

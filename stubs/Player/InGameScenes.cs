@@ -12,12 +12,19 @@ public static partial class Scenes {
 		Engine.RegisterPrefab("Prefabs/InGame/Bullet", BuildBullet);
 	}
 
-	// Gun at the origin looking along +z.
+	// Gun at the origin looking along +z; the rival's 6 to the right, disabled so the fire key leaves it.
 	static void BuildMap() {
 		InGameManager manager = new GameObject("InGameManager").AddComponent<InGameManager>();
-		GunBaseController gun = new GameObject("Gun").AddComponent<AssertGunController>();
-		gun.bulletFollowCamera = new GameObject("BulletFollowCamera").AddComponent<FollowCamera>();
-		manager.mainPlayer = gun;
+		manager.mainPlayer = Gun("");
+		manager.rivalPlayer = Gun("Rival");
+		manager.rivalPlayer.transform.position = new Vector3(6, 0, 0);
+		manager.rivalPlayer.enabled = false;
+	}
+
+	static GunBaseController Gun(string who) {
+		GunBaseController gun = new GameObject(who + "Gun").AddComponent<AssertGunController>();
+		gun.bulletFollowCamera = new GameObject(who + "BulletFollowCamera").AddComponent<FollowCamera>();
+		return gun;
 	}
 
 	static GameObject Child(string name, Transform parent, Vector3 localPosition) {
@@ -44,13 +51,23 @@ public static partial class Scenes {
 	}
 
 	// Board rings: the inner ones stand in front, so the ray meets them first.
-	static GameObject BuildStage(string stage) {
-		GameObject root = new GameObject(stage);
-		Transform board = Target("TargetBoard", root.transform, Vector3.zero).transform;
+	static Transform Board(string name, Transform root, Vector3 at) {
+		Transform board = Target(name, root, at).transform;
 		Box("10", board, new Vector3(0, 0, -0.2f), new Vector3(0.4f, 0.4f, 0.1f));
 		Box("8", board, new Vector3(0, 0, -0.1f), new Vector3(1, 1, 0.1f));
 		Box("5", board, Vector3.zero, new Vector3(2, 2, 0.1f));
-		Box("Wall", root.transform, new Vector3(0, 0, 1), new Vector3(60, 40, 0.2f), false);
+		return board;
+	}
+
+	// Multi stages hold their board at a distance, the rival's 6 to the right of it.
+	static GameObject BuildStage(string stage) {
+		GameObject root = new GameObject(stage);
+		Vector3 at = stage.StartsWith("Stage_Multi") ? new Vector3(0, 0, 50) : Vector3.zero;
+		Transform board = Board("TargetBoard", root.transform, at);
+		Box("Wall", root.transform, at + new Vector3(0, 0, 1), new Vector3(60, 40, 0.2f), false);
+		if(at.z > 0) {
+			Board("RivalTargetBoard", root.transform, at + new Vector3(6, 0, 0));
+		}
 		if(stage == "Stage_2") {
 			TargetBoardContatiner weak = Target("WeakTarget", root.transform, new Vector3(0, 0, -0.4f));
 			weak.isWeakTarget = true;

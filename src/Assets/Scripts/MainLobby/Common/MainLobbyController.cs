@@ -441,6 +441,7 @@ public class MainLobbyController : MonoBehaviour
 
         StageData selectedStageData = new StageData();
         GameManager.Instance.gamePlayMode = playMode;
+        MultiAIManager.Instance.isMultiAIStart = true;
         switch (playMode)
         {
             case GamePlayMode.Multi_1:
