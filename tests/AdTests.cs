@@ -66,6 +66,14 @@ public class AdTests : GameTest {
 	}
 
 	[Fact]
+	public void EachVideoAdGetsTheWholeLoadTimeHoweverManyCameBefore() {
+		StartToLobby();
+		string r = "";
+		for (int i = 0; i < 250; i++) { AdManager.Instance.ShowVideoAD((a, m) => r += a + " ", () => { }); Engine.Run(0.05f); }
+		Assert.DoesNotContain("LoadFail", r);
+	}
+
+	[Fact]
 	public void EachNetworkFallsBackToTheOthersInOrder() {
 		StartToLobby();
 		var ads = AdManager.Instance;
@@ -112,10 +120,12 @@ public class AdTests : GameTest {
 	public void BannerAndInterstitialLoadOnlyOnlineAndAFailedInterstitialLoadCanBeRetried() {
 		StartToLobby();
 		var ads = AdManager.Instance;
+		ads.DestroyBanner(); // the lobby's
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Assert.Equal("", Log(() => { ads.LoadBanner(); ads.ShowBanner(); ads.LoadInterstitial(); }));
 		Assert.False(ads.isLoadedInterstitial);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Assert.Equal("", Log(() => { ads.ShowBanner(); ads.HideBanner(); }));
 		Assert.Matches("^AdMob banner \\S+ loaded at Top\n.* shown\n.* hidden\n.* destroyed\n$", Log(() => { ads.LoadBanner(); ads.ShowBanner(); ads.HideBanner(); ads.DestroyBanner(); ads.DestroyBanner(); }));
 		RewardBasedVideoAd.failLoad = "No fill";
 		ads.LoadInterstitial();

@@ -101,6 +101,17 @@ public class InGameTests : GameTest {
 	}
 
 	[Fact]
+	public void ForcedFlightOntoAScorePointOutsideATargetContainerStillScores() {
+		StartToLobby().OnStartMultiGame(GamePlayMode.Multi_1);
+		Engine.Run(1);
+		InGameManager m = Find<InGameManager>();
+		Object.Destroy(Named("RivalTargetBoard").GetComponent<TargetBoardContatiner>());
+		Fire();
+		Assert.InRange(m.rivalScore, 5, 10);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void MiniGameEndsAtItsTimeLimitWithBulletsLeft() {
 		StartToLobby().OnStartMiniGame();
 		Engine.Run(28);

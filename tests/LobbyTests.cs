@@ -51,6 +51,18 @@ public class LobbyTests : GameTest {
 	}
 
 	[Fact]
+	public void UnreadablePromotionAnswersLeaveNoBannerNorListAndTheLobbyLoads() {
+		string dir = Path.Combine(AppContext.BaseDirectory, "PromotionServer");
+		var answers = new[] { ("notilist.json", "<html>502 Bad Gateway</html>"), ("moregame.json", "{\"notilistcnt\":1}") };
+		var served = answers.Select(a => File.ReadAllText(Path.Combine(dir, a.Item1))).ToArray();
+		foreach (var a in answers) File.WriteAllText(Path.Combine(dir, a.Item1), a.Item2);
+		try { StartToLobby(); } finally { for (int i = 0; i < answers.Length; i++) File.WriteAllText(Path.Combine(dir, answers[i].Item1), served[i]); }
+		Assert.Equal("", GameManager.Instance.crossPromotionBannerImage_url);
+		Assert.Empty(MoreGameManager.Instance.moreGamePackages);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void TabsShowTheirContainerAndMarkOnlyTheSelectedButton() {
 		var lobby = StartToLobby();
 		GameObject[] views = { lobby.lobbyViewContainer.gameObject, lobby.timeRaceViewContainer.gameObject, lobby.multiViewContainer.gameObject, lobby.equipmentViewContainer.gameObject };
@@ -222,7 +234,9 @@ public class LobbyTests : GameTest {
 		var lobby = StartToLobby();
 		lobby.OnShowLeaderboard();
 		Assert.Contains("Message: Sign in to the game service?\n", Screen);
-		Assert.Contains("Game service: saved game Userinfo", Log(Find<PopupDialogController>().OnOK));
+		Find<PopupDialogController>().OnOK();
+		Assert.False(Prefs.GetBoolean(PrefsKeys.SocialLogin));
+		Assert.Contains("Game service: saved game Userinfo", Log(Engine.Frame));
 		Assert.Contains("Message: Saved to the cloud.\n", Screen);
 		Assert.Contains("leaderboards UI opened", Log(Find<PopupDialogController>().OnOK));
 		Assert.True(Prefs.GetBoolean(PrefsKeys.SocialLogin));

@@ -29,6 +29,9 @@ public class UserInfoTests : GameTest {
 		Assert.Equal(500, (int)back.gold);
 		Assert.Equal(4, (int)back.level);
 		Assert.Equal(40, (int)back.riffleDurability[0]);
+		back.userUUID = "";
+		back.SaveData();
+		Assert.Equal(SystemInfo.deviceUniqueIdentifier, (string)Load().userUUID);
 	}
 
 	[Fact]
@@ -68,6 +71,11 @@ public class UserInfoTests : GameTest {
 		u.riffleDurability[2] = 0;
 		Assert.Equal(0.2f, u.GetAddBulletSpeed(), 4);
 		Assert.Equal(0f, u.GetAddReloadSpeed());
+		Rifle(1).durability = -1; // never wears out
+		u.BuyItem(MainMenuTab.Rifle, 1);
+		u.SetEquipItem(MainMenuTab.Rifle, 1);
+		Assert.Equal(0.4f, u.GetAddBulletSpeed(), 4);
+		Assert.Equal(0.2f, u.GetAddReloadSpeed(), 4);
 	}
 
 	[Fact]

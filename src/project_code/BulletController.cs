@@ -147,7 +147,7 @@ public class BulletController : MonoBehaviour
                     hit.point, 
                     Quaternion.identity, hit.collider.gameObject.transform.parent) as GameObject;
                     
-                    if(findTarget.targetHitEffect == null)
+                    if(null == findTarget || findTarget.targetHitEffect == null)
                     {
                         Instantiate(Common.ResourceLoad("Prefabs/Effect/BulletHit_Brick"), 
                         hit.point - new Vector3(0, 0, 0.3f), 
@@ -160,7 +160,7 @@ public class BulletController : MonoBehaviour
                         Quaternion.Euler(new Vector3(0, 180, 0)));
                     }
 
-                    if(findTarget.targetHitSoundName == null || findTarget.targetHitSoundName.Length == 0)
+                    if(null == findTarget || findTarget.targetHitSoundName == null || findTarget.targetHitSoundName.Length == 0)
                     {
                         SoundManager.Instance.PlaySFX("std_target_default");
                     }

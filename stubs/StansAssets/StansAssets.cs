@@ -56,15 +56,26 @@ public enum UM_ConnectionState { UNDEFINED, CONNECTING, CONNECTED, DISCONNECTED 
 
 public class UM_GameServiceManager {
 	public static readonly UM_GameServiceManager Instance = new UM_GameServiceManager();
-	public UM_ConnectionState ConnectionSate { get; private set; } = UM_ConnectionState.UNDEFINED;
+	UM_ConnectionState state = UM_ConnectionState.UNDEFINED;
+	float connectAt;
 	readonly Dictionary<string, string> savedGames = new Dictionary<string, string>();
 
+	// sign-in answers on a later frame, as the service does
+	public UM_ConnectionState ConnectionSate {
+		get {
+			if (state == UM_ConnectionState.CONNECTING && Time.time > connectAt) {
+				state = UM_ConnectionState.CONNECTED;
+				Debug.Log("Game service: signed in");
+			}
+			return state;
+		}
+	}
 	public void Connect() {
-		ConnectionSate = UM_ConnectionState.CONNECTED;
-		Debug.Log("Game service: signed in");
+		state = UM_ConnectionState.CONNECTING;
+		connectAt = Time.time;
 	}
 	public void Disconnect() {
-		ConnectionSate = UM_ConnectionState.DISCONNECTED;
+		state = UM_ConnectionState.DISCONNECTED;
 		Debug.Log("Game service: signed out");
 	}
 	public void ShowLeaderBoardsUI() { Debug.Log("Game service: leaderboards UI opened"); }

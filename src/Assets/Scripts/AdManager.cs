@@ -112,7 +112,7 @@ public class AdManager : MonoBehaviour
 
 	public void ShowBanner()
 	{
-		if (Application.internetReachability == NetworkReachability.NotReachable)
+		if (Application.internetReachability == NetworkReachability.NotReachable || null == bannerView)
 		{
 			return;
 		}
@@ -122,6 +122,8 @@ public class AdManager : MonoBehaviour
 
 	public void HideBanner()
 	{
+		if (null == bannerView)
+			return;
 		bannerView.Hide();
 	}
 
@@ -398,6 +400,7 @@ public class AdManager : MonoBehaviour
 		vungleShowFail = false;
 
 		adLoadState = AdLoadState.Loading;
+		timer = 0;
 
 		this.resultCallback = resultCallback;
 		this.closeCallback = closeCallback;

@@ -109,9 +109,9 @@ public class UserInfo
 				SaveData ();
 			}
 
-			if(userUUID == string.Empty)
+			if(Common.mainUserInfo.userUUID == string.Empty)
 			{
-				userUUID = PlatformToolsManager.Instance.GetDeviceUUID();
+				Common.mainUserInfo.userUUID = PlatformToolsManager.Instance.GetDeviceUUID();
 			}
 		}
 		Debug.Log("Load complete. (userinfo)");
@@ -126,7 +126,7 @@ public class UserInfo
 
 	public float GetAddBulletSpeed()
 	{
-		if (riffleDurability [currentRiffleIndex] <= 0) {
+		if (riffleDurability [currentRiffleIndex] == 0) {
 			return GameDataBase.GetInstance ().GetBulletData (currentBulletIndex).power;
 		} else {
 			return GameDataBase.GetInstance ().GetRifleData (currentRiffleIndex).power + 
@@ -135,7 +135,7 @@ public class UserInfo
 		}
 	}
 	public float GetAddReloadSpeed()
-	{	if (riffleDurability [currentRiffleIndex] <= 0) {
+	{	if (riffleDurability [currentRiffleIndex] == 0) {
 			return 0;
 		} else {
 			return GameDataBase.GetInstance ().GetRifleData (currentRiffleIndex).reloadSpeed;

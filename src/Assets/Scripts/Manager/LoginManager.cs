@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class LoginManager : MonoBehaviour {
 	private static LoginManager _instance;
@@ -30,8 +31,11 @@ public class LoginManager : MonoBehaviour {
 		PopupDialogController.Create(LocalStringDatabase.GetString("UI_DialogTitleMessage"), LocalStringDatabase.GetString("UI_LoginCheckMsg"), PopupType.MB_OKCancle, gameObject, "OnLoginConfirm");
 	}
 
-	void OnLoginConfirm() {
+	IEnumerator OnLoginConfirm() {
 		UM_GameServiceManager.Instance.Connect();
+		while(UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTING) {
+			yield return null;
+		}
 		if(UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 			Prefs.SetBoolean(PrefsKeys.SocialLogin, true);
 			target.SendMessage(callback);

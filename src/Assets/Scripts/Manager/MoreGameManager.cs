@@ -27,14 +27,18 @@ public class MoreGameManager {
 		using(WWW www = new WWW(GameDataBase.GetInstance().moreGameURL)) {
 			yield return www;
 			if(string.IsNullOrEmpty(www.error)) {
-				JsonData responeData = JsonMapper.ToObject(www.text);
-				if(FMUtil.JsonDataContainsKey(responeData, "notilistcnt") && (int)responeData["notilistcnt"] > 0) {
-					for(int i = 0; i < responeData["notilist"].Count; i++) {
-						MoreGamePackage package = new MoreGamePackage();
-						package.id = (string)responeData["notilist"][i]["id"];
-						package.url = (string)responeData["notilist"][i]["url"];
-						moreGamePackages.Add(package);
+				try {
+					JsonData responeData = JsonMapper.ToObject(www.text);
+					if(FMUtil.JsonDataContainsKey(responeData, "notilistcnt") && (int)responeData["notilistcnt"] > 0) {
+						for(int i = 0; i < responeData["notilist"].Count; i++) {
+							MoreGamePackage package = new MoreGamePackage();
+							package.id = (string)responeData["notilist"][i]["id"];
+							package.url = (string)responeData["notilist"][i]["url"];
+							moreGamePackages.Add(package);
+						}
 					}
+				} catch(System.Exception) {
+					// 응답을 읽을 수 없으면 목록 없이 진행
 				}
 			}
 		}

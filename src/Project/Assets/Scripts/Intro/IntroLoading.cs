@@ -119,14 +119,18 @@ public class IntroLoading : MonoBehaviour {
 		using(WWW www = new WWW(GameDataBase.GetInstance().crossPromotionURL)) {
 			yield return www;
 			if(string.IsNullOrEmpty(www.error) == true) {
-				JsonData responeData = JsonMapper.ToObject(www.text);
+				try {
+					JsonData responeData = JsonMapper.ToObject(www.text);
 
-				if(FMUtil.JsonDataContainsKey(responeData, "notilistcnt") == true && (int)responeData["notilistcnt"] > 0) {
-					for(int i = 0; i < responeData["notilist"].Count ; i++) {
-						string pkgName = (string)responeData["notilist"][i]["id"];
-						GameManager.Instance.crossPromotionBannerImage_url = (string)responeData["notilist"][i]["url"] + ".png";
-						GameManager.Instance.crossPromotionBannerLink_url = "market://details?id=" + pkgName;
+					if(FMUtil.JsonDataContainsKey(responeData, "notilistcnt") == true && (int)responeData["notilistcnt"] > 0) {
+						for(int i = 0; i < responeData["notilist"].Count ; i++) {
+							string pkgName = (string)responeData["notilist"][i]["id"];
+							GameManager.Instance.crossPromotionBannerImage_url = (string)responeData["notilist"][i]["url"] + ".png";
+							GameManager.Instance.crossPromotionBannerLink_url = "market://details?id=" + pkgName;
+						}
 					}
+				} catch(Exception) {
+					// 응답을 읽을 수 없으면 배너 없이 진행
 				}
 			}
 			www.Dispose();
