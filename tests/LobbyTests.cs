@@ -11,6 +11,13 @@ public class LobbyTests : GameTest {
 		Engine.LoadScene("1_Lobby"); Engine.Frame(); return Find<MainLobbyController>();
 	}
 
+	// the promotion server's answer in file replaced by text while a runs
+	static void Serving(string file, string text, Action a) {
+		string path = Path.Combine(AppContext.BaseDirectory, "PromotionServer", file), served = File.ReadAllText(path);
+		File.WriteAllText(path, text);
+		try { a(); } finally { File.WriteAllText(path, served); }
+	}
+
 	[Fact]
 	public void KoreanIntroWaitsUntilBothConsentBoxesAreTickedThenLoadsTheLobby() {
 		Application.systemLanguage = SystemLanguage.Korean;
@@ -36,10 +43,8 @@ public class LobbyTests : GameTest {
 	[Fact]
 	public void CrossPromotionBannerShowsAtALaterStartWhenTheMoreGamesListIsEmptyAndOpensTheStoreLink() {
 		Prefs.SetBoolean(PrefsKeys.isFirstPlay, false);
-		string list = Path.Combine(AppContext.BaseDirectory, "PromotionServer/moregame.json"), served = File.ReadAllText(list);
-		File.WriteAllText(list, "{\"notilistcnt\":0}");
-		MainLobbyController lobby;
-		try { lobby = StartToLobby(); } finally { File.WriteAllText(list, served); }
+		MainLobbyController lobby = null;
+		Serving("moregame.json", "{\"notilistcnt\":0}", () => lobby = StartToLobby());
 		Assert.Null(Find<MoreGameContainer>());
 		Assert.Contains("CrossPromotionBanner/BannerTexture (texture): banner\n", Screen);
 		Assert.Contains("OpenURL: market://details?id=com.example.othergame", Log(lobby.OnClickCrossPromotionBanner));
@@ -52,11 +57,7 @@ public class LobbyTests : GameTest {
 
 	[Fact]
 	public void UnreadablePromotionAnswersLeaveNoBannerNorListAndTheLobbyLoads() {
-		string dir = Path.Combine(AppContext.BaseDirectory, "PromotionServer");
-		var answers = new[] { ("notilist.json", "<html>502 Bad Gateway</html>"), ("moregame.json", "{\"notilistcnt\":1}") };
-		var served = answers.Select(a => File.ReadAllText(Path.Combine(dir, a.Item1))).ToArray();
-		foreach (var a in answers) File.WriteAllText(Path.Combine(dir, a.Item1), a.Item2);
-		try { StartToLobby(); } finally { for (int i = 0; i < answers.Length; i++) File.WriteAllText(Path.Combine(dir, answers[i].Item1), served[i]); }
+		Serving("notilist.json", "<html>502 Bad Gateway</html>", () => Serving("moregame.json", "{\"notilistcnt\":1}", () => StartToLobby()));
 		Assert.Equal("", GameManager.Instance.crossPromotionBannerImage_url);
 		Assert.Empty(MoreGameManager.Instance.moreGamePackages);
 		Assert.Empty(Engine.Errors);
