@@ -263,7 +263,7 @@ public class AdManager : MonoBehaviour
 		Debug.Log("OnAdLoadedInterstitial");
 	}
 
-	public void OnAdFailedToLoadInterstitial(object sender, EventArgs AdFailedToLoadEventArgs)
+	public void OnAdFailedToLoadInterstitial(object sender, EventArgs args)
 	{
 		isLoadedInterstitial = false;
 		isInterstitialLoading = false;
