@@ -67,7 +67,7 @@ public class UserInfo
 				bulletCount [i] = 100;
 				arm [i] = true;
 			} else {
-				riffleDurability [i] = (ObscuredInt)(-1);
+				riffleDurability [i] = -1;
 				scope [i] = false;
 				bulletCount [i] = 0;
 				arm [i] = false;

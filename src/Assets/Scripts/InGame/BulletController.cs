@@ -84,7 +84,7 @@ public class BulletController : MonoBehaviour
         {
             if(startPointDist < 2)
             {
-                if(lastBullet && (int)Common.nowStageData.limitTime == 0)
+                if(lastBullet && Common.nowStageData.limitTime == 0)
                 {
                     transform.position += flyForwardDir * Time.deltaTime * 0.05f;
                 }
@@ -222,7 +222,7 @@ public class BulletController : MonoBehaviour
         {
             if(startPointDist < 2)
             {
-                if(lastBullet && (int)Common.nowStageData.limitTime == 0)
+                if(lastBullet && Common.nowStageData.limitTime == 0)
                 {
                     if(isFlyPlaySound == false)
                     {

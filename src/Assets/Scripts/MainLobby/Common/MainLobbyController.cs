@@ -92,18 +92,18 @@ public class MainLobbyController : MonoBehaviour
     void Start()
     {
         MultiAIManager.Instance.isMultiAIStart = false;
-        Common.mainUserInfo.countryCode = (ObscuredString)Common.userCountryCode;
+        Common.mainUserInfo.countryCode = Common.userCountryCode;
         if (!SoundManager.Instance.IsPlayBGM())
         {
             SoundManager.Instance.PlayBGM(BGMSound.bgm_lobby);
         }
 
-        for (int i = (int)SelectedLobbyType.Stage; i < 4; i++)
+        for (int i = (int)SelectedLobbyType.Stage; i < (int)SelectedLobbyType.Size; i++)
         {
             mainLobbyButtons[i].transform.FindChild("ICONGroup").gameObject.SetActive(false);
         }
 
-        if (MoveOpenMenuManager.Instance.moveMainLobbyMenu == MainLobbyMenu.Size && (ObscuredInt)Common.mainUserInfo.currentStageIndex >= 15 &&  !Common.isRandomShowedMainMenu)
+        if (MoveOpenMenuManager.Instance.moveMainLobbyMenu == MainLobbyMenu.Size && Common.mainUserInfo.currentStageIndex >= 15 &&  !Common.isRandomShowedMainMenu)
         {
             int rand = UnityEngine.Random.Range(1, 100);
             for(int i = 0; i < Common.randomShowMainMenu.Length; i++)
@@ -120,7 +120,7 @@ public class MainLobbyController : MonoBehaviour
         {
             SelectedMainLobbyButton(new GameObject("TimeRace"));
         }
-        else if (((int)GameManager.Instance.gamePlayMode >= (int)GamePlayMode.Multi_1 && (int)GameManager.Instance.gamePlayMode <= (int)GamePlayMode.Multi_5) || MoveOpenMenuManager.Instance.moveMainLobbyMenu == MainLobbyMenu.Multi)
+        else if ((GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5) || MoveOpenMenuManager.Instance.moveMainLobbyMenu == MainLobbyMenu.Multi)
         {
             SelectedMainLobbyButton(new GameObject("Multi"));
         }
@@ -313,8 +313,8 @@ public class MainLobbyController : MonoBehaviour
     {
         userLevelLabel.text = Common.mainUserInfo.level.ToString();
         userExpLabel.text = Common.mainUserInfo.expValue.ToString();
-        goldLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.gold);
-        cashLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.cash);
+        goldLabel.text = FMUtil.FormatComma(Common.mainUserInfo.gold);
+        cashLabel.text = FMUtil.FormatComma(Common.mainUserInfo.cash);
 
         if (GameDataBase.GetInstance().IsMaxLevel(Common.mainUserInfo.level))
         {
@@ -471,7 +471,7 @@ public class MainLobbyController : MonoBehaviour
                 break;
         }
         // MPM 과 MTD 의 스테이지 이름은 만들어 놨으나 읽어 들일수 없음
-        if ((int)GameManager.Instance.gamePlayMode > (int)GamePlayMode.Multi_2)
+        if (GameManager.Instance.gamePlayMode > GamePlayMode.Multi_2)
         {
             selectedStageData.stagePrefName = "Stage_" + GamePlayMode.Multi_3;
         }
