@@ -410,10 +410,9 @@ public class MainLobbyController : MonoBehaviour
     // 싱글 모드 시작
     public void OnStartSingleMode()
     {
-        bool isAutoRepairSuccess = false;
         if (Common.mainUserInfo.isAutoRepair == true)
         {
-            isAutoRepairSuccess = Common.mainUserInfo.autoRifleRepair();
+            Common.mainUserInfo.autoRifleRepair();
         }
 
         StageData selectedStageData = new StageData();
@@ -433,10 +432,9 @@ public class MainLobbyController : MonoBehaviour
     // 멀티 모드 시작
     public void OnStartMultiGame(GamePlayMode playMode)
     {
-        bool isAutoRepairSuccess = false;
         if (Common.mainUserInfo.isAutoRepair == true)
         {
-            isAutoRepairSuccess = Common.mainUserInfo.autoRifleRepair();
+            Common.mainUserInfo.autoRifleRepair();
         }
 
         StageData selectedStageData = new StageData();
@@ -487,10 +485,9 @@ public class MainLobbyController : MonoBehaviour
     // 미니게임 시작
     public void OnStartMiniGame()
     {
-        bool isAutoRepairSuccess = false;
         if (Common.mainUserInfo.isAutoRepair == true)
         {
-            isAutoRepairSuccess = Common.mainUserInfo.autoRifleRepair();
+            Common.mainUserInfo.autoRifleRepair();
         }
 
         Common.singleModeData = GameDataBase.GetInstance().singleMiniDatase;
@@ -573,7 +570,7 @@ public class MainLobbyController : MonoBehaviour
     public void OnChargeButton(GameObject button)
     {
         //ShopData.ChargeType 함수를 넘겨준다
-        chargeShopContainer.SetShopData(EnumUtil<ShopData.ChargeType>.Parse(button.name.ToString()), this.gameObject, "UpdateUserInfo");
+        chargeShopContainer.SetShopData(EnumUtil<ShopData.ChargeType>.Parse(button.name), this.gameObject, "UpdateUserInfo");
     }
 
     // 클라우드 저장 시작
